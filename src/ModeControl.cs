@@ -42,17 +42,17 @@ public class ModeControl : MonoBehaviour {
 
 	public void OnGotoTop()
 	{
-
+		UpdateUI (ModeStatus.Top);
 	}
 
 	public void OnGotoMode()
 	{
-
+		UpdateUI (ModeStatus.Mode);
 	}
 
 	public void OnGotoDetail()
 	{
-
+		UpdateUI (ModeStatus.Detail);
 	}
 
 	/// <summary>

@@ -108,8 +108,8 @@ public class PlayUIControl : MonoBehaviour, IGameStatusHandler {
 		if( _rotationBtnCtl.MovePosition != Vector2.zero ) {
 			cameraCtl.UpdatePosition(_rotationBtnCtl.MovePosition);
 		}
-		// The maze is in edit mode only while a rotation touch is held.
-		_mazeCtl.Status = _rotationBtnCtl.IsTouch ? GameMazeControl.MazeStatus.Edit : GameMazeControl.MazeStatus.Idle;
+		// The maze is selected only while a rotation touch is held.
+		_mazeCtl.Status = _rotationBtnCtl.IsTouch ? GameMazeControl.MazeStatus.Selected : GameMazeControl.MazeStatus.Idle;
 		
 		// @ Update Camera Rotation
 		if( _rotationBtnCtl.IsTouch && !_isDefRotaion ) {
@@ -149,7 +149,7 @@ public class PlayUIControl : MonoBehaviour, IGameStatusHandler {
 	
 	protected void OnShowHintResult(OSManager.DialogResult result) {
 		switch( result ) {
-		case OSManager.DialogResult.OK:
+		case OSManager.DialogResult.YES:
 			if( AdsManager.Instance.Video.Enable ) {
 				_uiCtl.RunAdsReady();
 			}

@@ -20,15 +20,15 @@ public class StageData : Data
 	/// Number ids start at 1, so a number's position in _noList is always its id minus 1, which
 	/// StageNoData.GetNext relies on.
 	/// </summary>
-	public StageData(int stageId, string name, int noCnt, Color baseClr, Color playerClr){
+	public StageData(int stageId, string name, int maxNo, Color bgColor1, Color bgColor2){
 		_stageId = stageId;
 		_name = name;
 		_classId = string.Format("stage_{0}", _stageId);
-		_baseColor = baseClr;
-		_playerColor = playerClr;
+		_baseColor = bgColor1;
+		_playerColor = bgColor2;
 
 		_noList = new List<StageNoData>();
-		for(int i = 0; i < noCnt; i++){
+		for(int i = 0; i < maxNo; i++){
 			int noId = i + 1;
 			StageNoData noDt = new StageNoData(this, noId);
 			_noList.Add (noDt);
@@ -64,13 +64,13 @@ public class StageData : Data
 	}
 
 	public int ReleaseCount{
-		get{ return 20; }
+		get{ return _releaseCnt; }
 		set{ _releaseCnt = value; }
 	}
 
 
 	public bool IsRelease{
-		get{ return true; }
+		get{ return _noList.Exists(noDt => noDt.IsRelease); }
 	}
 
 	public bool IsReleaseAnim{
@@ -80,12 +80,12 @@ public class StageData : Data
 
 	public bool IsClear{
 		get{ 
-			return true;
+			return _noList.TrueForAll(noDt => noDt.IsClear);
 		}
 	}
 
 	public bool IsClearAnim{
-		get{ return true; }
+		get{ return _isClearAnim; }
 		set{ _isClearAnim = value; }
 	}
 
@@ -96,11 +96,11 @@ public class StageData : Data
 	}
 
 	public int GetCount(){
-		return 20;
+		return _noList.Count;
 	}
 
 	public int GetClearCount(){
-		return 20;
+		return _noList.FindAll(noDt => noDt.IsClear).Count;
 	}
 
 	/// <summary>
