@@ -14,7 +14,8 @@ namespace FyberPlugin
 		/// <summary>Set by tests or the host: false means no video is available (requests answer AdNotAvailable).</summary>
 		public static bool HasFill = true;
 
-		public const float LoadSeconds = 1f;
+		/// <summary>How long a request takes; a test may slow the network past the game's 15 s wait.</summary>
+		public static float LoadSeconds = 1f;
 		public const float VideoSeconds = 3f;
 		public const float CurrencySeconds = 0.5f;
 
@@ -49,6 +50,7 @@ namespace FyberPlugin
 			Generation++;
 			Transactions = 0;
 			HasFill = true;
+			LoadSeconds = 1f;
 			IsStarted = false;
 			FyberCallback.Reset();
 		}

@@ -11,7 +11,8 @@ public static class GoogleMobileAd
 	/// <summary>Set by tests or the host: false means the network has no ad to give (loads fail).</summary>
 	public static bool HasFill = true;
 
-	public const float LoadSeconds = 1f;
+	/// <summary>How long a load takes; a test may slow the network past the game's 15 s wait.</summary>
+	public static float LoadSeconds = 1f;
 	public const float InterstitialSeconds = 2f;
 	public const float VideoSeconds = 3f;
 
@@ -116,6 +117,7 @@ public static class GoogleMobileAd
 	{
 		_generation++;
 		HasFill = true;
+		LoadSeconds = 1f;
 		IsInited = false;
 		IsInterstitialReady = false;
 		IsRewardedVideoReady = false;

@@ -107,6 +107,8 @@ namespace UnityEngine
 				deltaPosition = i < old.Length ? p - old[i].position : Vector2.zero,
 				phase = i < old.Length ? (p == old[i].position ? TouchPhase.Stationary : TouchPhase.Moved) : TouchPhase.Began,
 			}).ToArray();
+			// As Unity's default touch-to-mouse simulation: the first finger is the mouse.
+			if (_touches.Length > 0) SetMouse(_touches[0].position, true); else if (old.Length > 0) SetMouse(old[0].position, false);
 		}
 
 		internal static void SetMouse(Vector2 position, bool held)
