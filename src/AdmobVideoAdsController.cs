@@ -45,8 +45,8 @@ public class AdmobVideoAdsController : VideoAdsController
             GoogleMobileAd.Init();
         }
 
-        // Each Init call that gets past the enable check adds these handlers again. With two
-        // calls, every callback would run twice.
+        // Each Init call that gets past the enable check adds these handlers again, so
+        // AdsManager.Init calls it only once.
         GoogleMobileAd.OnRewarded += OnRewarded;
         GoogleMobileAd.OnRewardedVideoAdClosed += OnRewardedVideoAdClosed;
         GoogleMobileAd.OnRewardedVideoAdFailedToLoad += OnRewardedVideoAdFailedToLoad;

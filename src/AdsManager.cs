@@ -8,6 +8,7 @@ public class AdsManager
     protected IntersAdsController _intersAdsCtl;
     protected VideoAdsController _videoAdsCtl;
     protected AnalyticsController _analyticsCtl;
+    protected bool _isInited = false;
 
     /// <summary>
     /// With a private constructor, only the nested platform classes below can derive from it, and
@@ -68,7 +69,13 @@ public class AdsManager
     public void Init()
     {
         // Instance does not call Init, so it has to be called separately. A null controller is
-        // skipped.
+        // skipped. Only the first call starts the controllers, since each start adds their
+        // handlers again.
+        if (_isInited)
+        {
+            return;
+        }
+        _isInited = true;
         if (_intersAdsCtl != null)
         {
             _intersAdsCtl.Init();

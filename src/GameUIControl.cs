@@ -446,6 +446,7 @@ public class GameUIControl : RootViewControl , IGameStatusHandler{
 			
 			//광고 액세스되지 않을때
 			CancelInvoke("OnShowVideoTimeout");
+			_gameCtl.UpdateStatus(GameStatus.Play);
 		}
 	}
 	
