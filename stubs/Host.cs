@@ -48,8 +48,6 @@ namespace UnityEngine
 		/// <summary>Registers a scene builder; a name ending in '*' matches every scene with that prefix.</summary>
 		public static void RegisterScene(string name, Action<string> build) { _scenes[name] = build; }
 
-		public static bool HasScene(string name) { return FindScene(name) != null; }
-
 		static Action<string> FindScene(string name)
 		{
 			if (_scenes.TryGetValue(name, out var b)) return b;
@@ -171,22 +169,12 @@ namespace UnityEngine
 			_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Any(i => i.owner == owner && i.method == method);
-		}
-
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			var c = new Coroutine { owner = owner, routine = routine };
 			_coroutines.Add(c);
 			Resume(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (var c in _coroutines.Where(c => c.owner == owner)) c.done = true;
 		}
 
 		static void Resume(Coroutine c)
@@ -450,10 +438,7 @@ namespace UnityEngine
 			if (go == null || !go.activeInHierarchy) return false;
 			for (var t = go.transform; t != null; t = t.parent) {
 				var g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled) {
-					if (!g.blocksRaycasts) return false;
-					if (g.ignoreParentGroups) break;
-				}
+				if (g != null && g.enabled && !g.blocksRaycasts) return false;
 			}
 			return true;
 		}
@@ -462,7 +447,7 @@ namespace UnityEngine
 		public static bool Tap(GameObject go)
 		{
 			if (!Reachable(go)) return false;
-			var ev = new PointerEventData(null) { position = ScreenPoint(go), pressPosition = ScreenPoint(go) };
+			var ev = new PointerEventData { position = ScreenPoint(go), pressPosition = ScreenPoint(go) };
 			Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
 			Execute<IPointerUpHandler>(go, h => h.OnPointerUp(ev));
 			Execute<IPointerClickHandler>(go, h => h.OnPointerClick(ev));
@@ -474,7 +459,7 @@ namespace UnityEngine
 		{
 			if (!Reachable(go)) return false;
 			Vector2 start = ScreenPoint(go);
-			var ev = new PointerEventData(null) { position = start, pressPosition = start };
+			var ev = new PointerEventData { position = start, pressPosition = start };
 			Execute<IPointerDownHandler>(go, h => h.OnPointerDown(ev));
 			Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(ev));
 			ev.delta = delta;

@@ -29,8 +29,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
 		public static Object Instantiate(Object original) { return Host.Clone(original); }
 		public static void Destroy(Object obj) { Host.MarkDestroy(obj); }
-		public static void Destroy(Object obj, float t) { Host.Schedule(t, () => Host.MarkDestroy(obj)); }
-		public static void DontDestroyOnLoad(Object obj) { }
 	}
 
 	public class GameObject : Object
@@ -79,8 +77,6 @@ namespace UnityEngine
 			Host.ApplyActivation(before);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -107,14 +103,10 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName, object value = null) { Host.SendMessage(this, methodName, value, true); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Host.SendMessage(this, methodName, value, true); }
 
 		public static GameObject FindWithTag(string tag) { return Host.Objects().FirstOrDefault(o => o.tag == tag && o.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject Find(string name) { return Host.Objects().FirstOrDefault(o => o.name == name && o.activeInHierarchy); }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -123,13 +115,9 @@ namespace UnityEngine
 		public Transform transform { get { return _go.transform; } }
 		public string tag { get { return _go.tag; } set { _go.tag = value; } }
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _go.GetComponent(type); }
-		public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return _go.tag == t; }
-		public void SendMessage(string methodName, object value = null) { _go.SendMessage(methodName, value); }
 		internal virtual void OnCloned() { }
 	}
 
@@ -156,17 +144,13 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
 		{
 			var m = Host.FindMethod(GetType(), methodName, 0);
 			return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
 		}
-		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine
@@ -187,13 +171,11 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute
 	{
 		public SpaceAttribute() { }
 		public SpaceAttribute(float height) { }
 	}
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)] public sealed class RequireComponent : Attribute

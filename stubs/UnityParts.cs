@@ -30,11 +30,8 @@ namespace UnityEngine
 	{
 		internal static long _frame;
 		public static float deltaTime { get { return 1f / 60f; } }
-		public static float fixedDeltaTime { get { return deltaTime; } }
-		public static float timeScale = 1f;
 		public static double timeAsDouble { get { return _frame / 60.0; } }
 		public static float time { get { return (float)timeAsDouble; } }
-		public static int frameCount { get { return (int)_frame; } }
 	}
 
 	public static class Debug
@@ -45,8 +42,6 @@ namespace UnityEngine
 			Host.Log.Add(s);
 			if (Host.Echo) Console.WriteLine(s);
 		}
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Screen
@@ -90,7 +85,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
 
 		public static Touch[] touches { get { return _touches; } }
-		public static int touchCount { get { return _touches.Length; } }
 		public static Vector3 mousePosition { get { return _mouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && _mouseHeld; }
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
@@ -159,7 +153,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public RenderTexture targetTexture;
 
 		public static Camera main {
@@ -196,14 +189,12 @@ namespace UnityEngine
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string n, Color c) { _colors[n] = c; }
 		public Color GetColor(string n) { return _colors.TryGetValue(n, out var c) ? c : Color.white; }
 		public void SetFloat(string n, float v) { _floats[n] = v; }
 		public float GetFloat(string n) { return _floats.TryGetValue(n, out var v) ? v : 0f; }
 		public void SetTexture(string n, Texture t) { _textures[n] = t; }
 		public Texture GetTexture(string n) { return _textures.TryGetValue(n, out var t) ? t : null; }
-		public bool HasProperty(string n) { return _colors.ContainsKey(n) || _floats.ContainsKey(n) || _textures.ContainsKey(n); }
 	}
 
 	public static class RenderSettings
@@ -222,29 +213,22 @@ namespace UnityEngine
 			get { return _instance ?? (_instance = new Material(sharedMaterial ?? new Material(name))); }
 			set { _instance = value; }
 		}
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		internal override void OnCloned() { _instance = null; }
 	}
 
-	public class MeshRenderer : Renderer { }
-
-	/// <summary>Keeps what it is told: triggers (pending and in order), floats, bools, state and speed.</summary>
+	/// <summary>Keeps what it is told: triggers (pending and in order), floats, state and speed.</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
 		[NonSerialized] public readonly List<string> Triggers = new List<string>();
 		[NonSerialized] readonly HashSet<string> _pending = new HashSet<string>();
 		[NonSerialized] readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-		[NonSerialized] readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 		public string State { get; private set; }
 
 		public void SetTrigger(string n) { _pending.Add(n); Triggers.Add(n); }
 		public void ResetTrigger(string n) { _pending.Remove(n); }
-		public bool IsTriggerSet(string n) { return _pending.Contains(n); }
 		public void SetFloat(string n, float v) { _floats[n] = v; }
 		public float GetFloat(string n) { return _floats.TryGetValue(n, out var v) ? v : 0f; }
-		public void SetBool(string n, bool v) { _bools[n] = v; }
-		public bool GetBool(string n) { return _bools.TryGetValue(n, out var v) && v; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { State = stateName; }
 	}
 
@@ -373,7 +357,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool freezeRotation;
-		public bool isKinematic;
 	}
 
 	public static class Physics
@@ -386,6 +369,5 @@ namespace UnityEngine
 		public float alpha = 1f;
 		public bool blocksRaycasts = true;
 		public bool interactable = true;
-		public bool ignoreParentGroups;
 	}
 }

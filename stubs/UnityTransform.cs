@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable<Transform>
+	public class Transform : Component
 	{
 		[System.NonSerialized] internal Transform _parent;
 		[System.NonSerialized] internal readonly List<Transform> _children = new List<Transform>();
@@ -40,11 +40,6 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
-		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int index) { return _children[index]; }
-		public Transform Find(string n) { return _children.FirstOrDefault(c => c.name == n); }
-		public IEnumerator<Transform> GetEnumerator() { return _children.ToList().GetEnumerator(); }
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
 		public Vector3 lossyScale {
 			get {
@@ -67,8 +62,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -98,7 +91,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-		public void Translate(Vector3 translation) { position = position + translation; }
 
 		public new T GetComponentInChildren<T>()
 		{
@@ -142,7 +134,5 @@ namespace UnityEngine
 			get { return localPosition; }
 			set { localPosition = value; }
 		}
-
-		public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
 	}
 }

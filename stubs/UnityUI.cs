@@ -32,23 +32,11 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-	public class EventSystem : UIBehaviour
-	{
-		public static EventSystem current;
-	}
-
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
 		public Vector2 position;
 		public Vector2 pressPosition;
 		public Vector2 delta;
-		public int pointerId;
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 
 	public interface IEventSystemHandler { }
@@ -81,21 +69,16 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	public struct ColorBlock
 	{
 		public Color normalColor;
-		public Color highlightedColor;
-		public Color pressedColor;
 		public Color disabledColor;
 		public static ColorBlock defaultColorBlock {
 			get {
 				return new ColorBlock {
 					normalColor = Color.white,
-					highlightedColor = new Color(0.96f, 0.96f, 0.96f),
-					pressedColor = new Color(0.78f, 0.78f, 0.78f),
 					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
 				};
 			}
@@ -113,10 +96,7 @@ namespace UnityEngine.UI
 			if (!interactable) return false;
 			for (var t = transform; t != null; t = t.parent) {
 				var g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled) {
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) break;
-				}
+				if (g != null && g.enabled && !g.interactable) return false;
 			}
 			return true;
 		}
