@@ -1,30 +1,18 @@
 // Plain stand-in for the Google Analytics plug-in (SA.Analytics.Google): prints each hit.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace SA.Analytics.Google
 {
-	public enum HitType { SCREENVIEW, EVENT }
+	public enum HitType { EVENT }
 
 	public static class Manager
 	{
 		public static Client Client { get; private set; } = new Client();
-
-		/// <summary>Every hit sent so far, as printed (for tests).</summary>
-		public static readonly List<string> Sent = new List<string>();
-
-		/// <summary>Back to the start: a fresh client and no hits sent.</summary>
-		public static void Reset()
-		{
-			Client = new Client();
-			Sent.Clear();
-		}
 	}
 
 	/// <summary>Builds one hit at a time: CreateHit, the Set calls, then Send.</summary>
 	public class Client
 	{
-		private HitType _type;
 		private string _category, _action, _label;
 		private int? _value;
 
@@ -35,7 +23,6 @@ namespace SA.Analytics.Google
 
 		public void CreateHit(HitType type)
 		{
-			_type = type;
 			_category = _action = _label = null;
 			_value = null;
 		}
@@ -47,7 +34,7 @@ namespace SA.Analytics.Google
 
 		public void Send()
 		{
-			string line = _type == HitType.EVENT ? "event " + _category + " / " + _action + " / " + _label : _type.ToString();
+			string line = "event " + _category + " / " + _action + " / " + _label;
 			if (_value.HasValue)
 				line += " = " + _value.Value;
 			Print(line);
@@ -55,7 +42,6 @@ namespace SA.Analytics.Google
 
 		private static void Print(string line)
 		{
-			Manager.Sent.Add(line);
 			Debug.Log("[Analytics] " + line);
 		}
 	}

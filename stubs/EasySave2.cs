@@ -20,26 +20,6 @@ public static class ES2
         if (q >= 0) name = name.Substring(0, q);
         return Path.Combine(UnityEngine.Application.persistentDataPath ?? "", name);
     }
-
-    internal static string Escape(string s)
-    {
-        return s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r");
-    }
-
-    internal static string Unescape(string s)
-    {
-        var sb = new System.Text.StringBuilder();
-        for (int i = 0; i < s.Length; i++)
-        {
-            if (s[i] == '\\' && i + 1 < s.Length)
-            {
-                char c = s[++i];
-                sb.Append(c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            else sb.Append(s[i]);
-        }
-        return sb.ToString();
-    }
 }
 
 public class ES2Reader : IDisposable
@@ -61,7 +41,7 @@ public class ES2Reader : IDisposable
             int colon = rest.IndexOf(':');
             if (colon < 0) continue;
             reader._tags[line.Substring(0, eq)] =
-                new KeyValuePair<string, string>(rest.Substring(0, colon), ES2.Unescape(rest.Substring(colon + 1)));
+                new KeyValuePair<string, string>(rest.Substring(0, colon), rest.Substring(colon + 1));
         }
         return reader;
     }
@@ -103,12 +83,12 @@ public class ES2Writer : IDisposable
         return new ES2Writer(ES2.FilePath(pathWithParams));
     }
 
-    /// <summary>Supports bool, int, float, string (any IConvertible value that round-trips).</summary>
+    /// <summary>Supports the values the game saves: bool and int (any IConvertible value that round-trips).</summary>
     public void Write<T>(T value, string tag)
     {
         string text = Convert.ToString(value, CultureInfo.InvariantCulture) ?? "";
         if (!_lines.ContainsKey(tag)) _order.Add(tag);
-        _lines[tag] = tag + "=" + typeof(T).Name + ":" + ES2.Escape(text);
+        _lines[tag] = tag + "=" + typeof(T).Name + ":" + text;
     }
 
     /// <summary>Writes the whole file, replacing what was there.</summary>

@@ -4,9 +4,9 @@ using UnityEngine;
 
 namespace FyberPlugin
 {
-	public enum AdFormat { REWARDED_VIDEO, INTERSTITIAL }
+	public enum AdFormat { REWARDED_VIDEO }
 
-	public enum AdStatus { OK, Error }
+	public enum AdStatus { OK }
 
 	/// <summary>Starting the SDK; also holds the stand-in's settings.</summary>
 	public class Fyber
@@ -20,10 +20,6 @@ namespace FyberPlugin
 		public const float CurrencySeconds = 0.5f;
 
 		public static bool IsStarted { get; private set; }
-
-		// Bumped by Reset so that callbacks scheduled before it do nothing.
-		internal static int Generation;
-		internal static int Transactions;
 
 		private readonly string _appId;
 		private string _token = string.Empty;
@@ -44,31 +40,20 @@ namespace FyberPlugin
 			Debug.Log("[Fyber] started (app " + _appId + (string.IsNullOrEmpty(_token) ? "" : ", with token") + ")");
 		}
 
-		/// <summary>Back to the start: not started, fill on, pending callbacks dropped, and FyberCallback.Reset().</summary>
+		/// <summary>Back to the start: not started, fill on, and FyberCallback.Reset().</summary>
 		public static void Reset()
 		{
-			Generation++;
-			Transactions = 0;
 			HasFill = true;
 			LoadSeconds = 1f;
 			IsStarted = false;
 			FyberCallback.Reset();
 		}
-
-		internal static void Later(float seconds, Action action)
-		{
-			int generation = Generation;
-			Host.Schedule(seconds, () => { if (generation == Generation) action(); });
-		}
 	}
 
 	public static class FyberLogger
 	{
-		public static bool Enabled { get; private set; }
-
 		public static void EnableLogging(bool enable)
 		{
-			Enabled = enable;
 			Debug.Log("[Fyber] logging " + (enable ? "on" : "off"));
 		}
 	}
@@ -81,7 +66,9 @@ namespace FyberPlugin
 		public static event Action<Ad> AdStarted;
 		public static event Action<AdResult> AdFinished;
 		public static event Action<VirtualCurrencyResponse> VirtualCurrencySuccess;
+#pragma warning disable 0414 // never raised: the stand-in's currency server always answers
 		public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
+#pragma warning restore 0414
 
 		/// <summary>Removes every listener.</summary>
 		public static void Reset()
@@ -101,7 +88,6 @@ namespace FyberPlugin
 		internal static void RaiseAdStarted(Ad ad) { if (AdStarted != null) AdStarted(ad); }
 		internal static void RaiseAdFinished(AdResult result) { if (AdFinished != null) AdFinished(result); }
 		internal static void RaiseCurrencySuccess(VirtualCurrencyResponse r) { if (VirtualCurrencySuccess != null) VirtualCurrencySuccess(r); }
-		internal static void RaiseCurrencyError(VirtualCurrencyErrorResponse r) { if (VirtualCurrencyError != null) VirtualCurrencyError(r); }
 	}
 
 	/// <summary>An available ad; Start plays it once.</summary>
@@ -111,8 +97,6 @@ namespace FyberPlugin
 
 		private readonly VirtualCurrencyRequester _currency;
 		private bool _started;
-
-		public Ad(AdFormat format) : this(format, null) {}
 
 		public Ad(AdFormat format, VirtualCurrencyRequester currency)
 		{
@@ -128,17 +112,16 @@ namespace FyberPlugin
 			}
 			_started = true;
 			Debug.Log("[Fyber] " + AdFormat + " starting");
-			Fyber.Later(0f, () => {
+			Host.Schedule(0f, () => {
 				Debug.Log("[Fyber] " + AdFormat + " started");
 				FyberCallback.RaiseAdStarted(this);
-				Fyber.Later(Fyber.VideoSeconds, () => {
+				Host.Schedule(Fyber.VideoSeconds, () => {
 					Debug.Log("[Fyber] " + AdFormat + " finished: OK CLOSE_FINISHED");
 					FyberCallback.RaiseAdFinished(new AdResult(AdStatus.OK, "CLOSE_FINISHED", AdFormat));
 					if (_currency == null)
 						return;
-					Fyber.Later(Fyber.CurrencySeconds, () => {
-						Fyber.Transactions++;
-						VirtualCurrencyResponse r = new VirtualCurrencyResponse(1, "tx" + Fyber.Transactions, "coins", "Coins");
+					Host.Schedule(Fyber.CurrencySeconds, () => {
+						VirtualCurrencyResponse r = new VirtualCurrencyResponse(1, "tx1", "coins", "Coins");
 						Debug.Log("[Fyber] virtual currency: +1 coins (" + r.LatestTransactionId + ")");
 						FyberCallback.RaiseCurrencySuccess(r);
 					});
@@ -170,23 +153,15 @@ namespace FyberPlugin
 
 	public class VirtualCurrencyRequester
 	{
-		public bool NotifiesUserOnReward { get; private set; }
-
 		public static VirtualCurrencyRequester Create() { return new VirtualCurrencyRequester(); }
 
-		public VirtualCurrencyRequester NotifyUserOnReward(bool notify)
-		{
-			NotifiesUserOnReward = notify;
-			return this;
-		}
+		public VirtualCurrencyRequester NotifyUserOnReward(bool notify) { return this; }
 	}
 
 	/// <summary>Asks for a rewarded video: about a second later AdAvailable, AdNotAvailable (no fill) or RequestFail (not started).</summary>
 	public class RewardedVideoRequester
 	{
 		private VirtualCurrencyRequester _currency;
-
-		public bool NotifiesUserOnCompletion { get; private set; }
 
 		public static RewardedVideoRequester Create() { return new RewardedVideoRequester(); }
 
@@ -196,17 +171,13 @@ namespace FyberPlugin
 			return this;
 		}
 
-		public RewardedVideoRequester NotifyUserOnCompletion(bool notify)
-		{
-			NotifiesUserOnCompletion = notify;
-			return this;
-		}
+		public RewardedVideoRequester NotifyUserOnCompletion(bool notify) { return this; }
 
 		public void Request()
 		{
 			Debug.Log("[Fyber] rewarded video requested");
 			VirtualCurrencyRequester currency = _currency;
-			Fyber.Later(Fyber.LoadSeconds, () => {
+			Host.Schedule(Fyber.LoadSeconds, () => {
 				if (!Fyber.IsStarted) {
 					Debug.Log("[Fyber] request failed: Fyber not started");
 					FyberCallback.RaiseRequestFail(new RequestError("Fyber not started"));
@@ -239,15 +210,8 @@ namespace FyberPlugin
 
 	public class VirtualCurrencyErrorResponse
 	{
-		public string Type { get; private set; }
-		public string Code { get; private set; }
-		public string Message { get; private set; }
-
-		public VirtualCurrencyErrorResponse(string type, string code, string message)
-		{
-			Type = type;
-			Code = code;
-			Message = message;
-		}
+		public string Type { get; }
+		public string Code { get; }
+		public string Message { get; }
 	}
 }

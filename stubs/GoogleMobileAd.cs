@@ -34,9 +34,6 @@ public static class GoogleMobileAd
 	public static event Action OnRewardedVideoAdOpened;
 	public static event Action OnRewardedVideoStarted;
 
-	// Bumped by Reset so that callbacks scheduled before it do nothing.
-	private static int _generation;
-
 	public static void Init()
 	{
 		IsInited = true;
@@ -46,7 +43,7 @@ public static class GoogleMobileAd
 	public static void LoadInterstitialAd()
 	{
 		Debug.Log("[AdMob] interstitial loading");
-		Later(LoadSeconds, () => {
+		Host.Schedule(LoadSeconds, () => {
 			if (!HasFill) {
 				Debug.Log("[AdMob] interstitial failed to load (no fill)");
 				return;
@@ -65,10 +62,10 @@ public static class GoogleMobileAd
 		}
 		IsInterstitialReady = false;
 		Debug.Log("[AdMob] interstitial showing");
-		Later(0f, () => {
+		Host.Schedule(0f, () => {
 			Debug.Log("[AdMob] interstitial opened");
 			if (OnInterstitialOpened != null) OnInterstitialOpened();
-			Later(InterstitialSeconds, () => {
+			Host.Schedule(InterstitialSeconds, () => {
 				Debug.Log("[AdMob] interstitial closed");
 				if (OnInterstitialClosed != null) OnInterstitialClosed();
 			});
@@ -78,7 +75,7 @@ public static class GoogleMobileAd
 	public static void LoadRewardedVideo()
 	{
 		Debug.Log("[AdMob] rewarded video loading");
-		Later(LoadSeconds, () => {
+		Host.Schedule(LoadSeconds, () => {
 			if (!HasFill) {
 				Debug.Log("[AdMob] rewarded video failed to load (3: no fill)");
 				if (OnRewardedVideoAdFailedToLoad != null) OnRewardedVideoAdFailedToLoad(3);
@@ -98,12 +95,12 @@ public static class GoogleMobileAd
 		}
 		IsRewardedVideoReady = false;
 		Debug.Log("[AdMob] rewarded video showing");
-		Later(0f, () => {
+		Host.Schedule(0f, () => {
 			Debug.Log("[AdMob] rewarded video opened");
 			if (OnRewardedVideoAdOpened != null) OnRewardedVideoAdOpened();
 			Debug.Log("[AdMob] rewarded video started");
 			if (OnRewardedVideoStarted != null) OnRewardedVideoStarted();
-			Later(VideoSeconds, () => {
+			Host.Schedule(VideoSeconds, () => {
 				Debug.Log("[AdMob] rewarded: coins x1");
 				if (OnRewarded != null) OnRewarded("coins", 1);
 				Debug.Log("[AdMob] rewarded video closed");
@@ -112,10 +109,9 @@ public static class GoogleMobileAd
 		});
 	}
 
-	/// <summary>Back to the start: not inited, nothing loaded, no listeners, fill on, pending callbacks dropped.</summary>
+	/// <summary>Back to the start: not inited, nothing loaded, no listeners, fill on.</summary>
 	public static void Reset()
 	{
-		_generation++;
 		HasFill = true;
 		LoadSeconds = 1f;
 		IsInited = false;
@@ -133,9 +129,4 @@ public static class GoogleMobileAd
 		OnRewardedVideoStarted = null;
 	}
 
-	private static void Later(float seconds, Action action)
-	{
-		int generation = _generation;
-		Host.Schedule(seconds, () => { if (generation == _generation) action(); });
-	}
 }

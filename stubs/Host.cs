@@ -523,7 +523,6 @@ namespace UnityEngine
 			I2.Loc.ScriptLocalization.Reset();
 			GoogleMobileAd.Reset();
 			FyberPlugin.Fyber.Reset();
-			SA.Analytics.Google.Manager.Reset();
 			NativePopups.Reset();
 			UnityEngine.Purchasing.Security.CrossPlatformValidator.Reset();
 		}

@@ -1,7 +1,5 @@
 // Plain stand-in for Unity IAP (UnityEngine.Purchasing): products, failure reasons, and a receipt validator that refuses.
 using System;
-using System.Collections.Generic;
-using System.Text.RegularExpressions;
 
 namespace UnityEngine.Purchasing
 {
@@ -29,9 +27,6 @@ namespace UnityEngine.Purchasing
 			this.availableToPurchase = availableToPurchase;
 			this.receipt = receipt;
 		}
-
-		public Product(string id, string storeSpecificId, bool availableToPurchase, string receipt)
-			: this(new ProductDefinition(id, storeSpecificId), availableToPurchase, receipt) {}
 	}
 
 	public enum PurchaseFailureReason
@@ -58,7 +53,6 @@ namespace UnityEngine.Purchasing.Security
 
 	public class IAPSecurityException : Exception
 	{
-		public IAPSecurityException() {}
 		public IAPSecurityException(string message) : base(message) {}
 	}
 
@@ -80,29 +74,12 @@ namespace UnityEngine.Purchasing.Security
 			_bundleId = bundleId;
 		}
 
-		/// <summary>
-		/// Accepting, returns one receipt read from the string's "key":"value" fields
-		/// (productID, transactionID, purchaseDate, case ignored); without a productID field the
-		/// whole string is the product id.
-		/// </summary>
+		/// <summary>Accepting, returns one receipt whose product id is the receipt's text.</summary>
 		public IPurchaseReceipt[] Validate(string receipt)
 		{
 			if (!AcceptForTest)
 				throw new IAPSecurityException("receipt refused: no key data (" + _bundleId + ")");
-			if (string.IsNullOrEmpty(receipt))
-				throw new IAPSecurityException("empty receipt");
-
-			Dictionary<string, string> fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-			foreach (Match m in Regex.Matches(receipt, "\"(\\w+)\"\\s*:\\s*\"([^\"]*)\""))
-				fields[m.Groups[1].Value] = m.Groups[2].Value;
-
-			string productID, transactionID, date;
-			if (!fields.TryGetValue("productID", out productID)) productID = receipt;
-			if (!fields.TryGetValue("transactionID", out transactionID)) transactionID = string.Empty;
-			DateTime purchaseDate = DateTime.MinValue;
-			if (fields.TryGetValue("purchaseDate", out date))
-				DateTime.TryParse(date, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out purchaseDate);
-			return new IPurchaseReceipt[] { new Receipt(productID, purchaseDate, transactionID) };
+			return new IPurchaseReceipt[] { new Receipt { productID = receipt } };
 		}
 
 		/// <summary>Back to refusing.</summary>
@@ -113,16 +90,9 @@ namespace UnityEngine.Purchasing.Security
 
 		private class Receipt : IPurchaseReceipt
 		{
-			public string productID { get; private set; }
-			public DateTime purchaseDate { get; private set; }
-			public string transactionID { get; private set; }
-
-			public Receipt(string productID, DateTime purchaseDate, string transactionID)
-			{
-				this.productID = productID;
-				this.purchaseDate = purchaseDate;
-				this.transactionID = transactionID;
-			}
+			public string productID { get; set; }
+			public DateTime purchaseDate { get; set; }
+			public string transactionID { get; set; }
 		}
 	}
 }

@@ -280,7 +280,7 @@ namespace Tests
 		{
 			StartOnStageList(RuntimePlatform.IPhonePlayer);
 			var view = Get<ModeViewControl>("ModeView");
-			var product = new Product(Constants.IAP_UPGRADE, "com.example.cubicMaze.upgrade", true, "{\"productID\":\"upgrade\",\"transactionID\":\"t1\"}");
+			var product = new Product(new ProductDefinition(Constants.IAP_UPGRADE, "com.example.cubicMaze.upgrade"), true, "{\"productID\":\"upgrade\",\"transactionID\":\"t1\"}");
 
 			view.OnPurchaseComplete(product);
 			Assert.Contains("The receipt could not be verified.", NativePopups.Newest);
