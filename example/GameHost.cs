@@ -95,7 +95,7 @@ namespace Example
 			return "unknown line: " + line;
 		}
 
-		/// <summary>What a player sees of an object: active, text, alpha, interactable, position, the animator's last triggers.</summary>
+		/// <summary>What a player sees of an object: active, text, alpha, interactable, position, the animator's state and last triggers.</summary>
 		public static string Look(string name)
 		{
 			var go = Host.Find(name);
@@ -114,6 +114,7 @@ namespace Example
 			if (!Host.Reachable(go)) s += ", not reachable";
 			s += ", position " + go.transform.position;
 			var anim = go.GetComponent<Animator>();
+			if (anim != null && anim.State != null) s += ", state " + anim.State;
 			if (anim != null && anim.Triggers.Count > 0) s += ", triggers " + string.Join(" ", anim.Triggers.Skip(Math.Max(0, anim.Triggers.Count - 3)));
 			return s;
 		}

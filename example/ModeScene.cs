@@ -79,8 +79,8 @@ namespace Example
 			Btn("Purchase", modeFooter.transform, Call(v => v.ShowPurchaseFooter()));
 			var infoFooter = Popup(canvas.transform, "InfoFooter", PopupPositionType.BOTTOM);
 			Btn("InfoClose", infoFooter.transform, Call(v => v.HideInfoFooter()));
-			Btn("Developer", infoFooter.transform, Call(v => v.OpenUrlFenmerio()));
-			Btn("Company", infoFooter.transform, Call(v => v.OpenUrlPrireren()));
+			Make.Button("Developer", infoFooter.transform, Call(v => v.OpenUrlFenmerio()));
+			Make.Button("Company", infoFooter.transform, Call(v => v.OpenUrlPrireren()));
 			var purchaseFooter = Popup(canvas.transform, "PurchaseFooter", PopupPositionType.BOTTOM);
 			Btn("PurchaseClose", purchaseFooter.transform, Call(v => v.HidePurchaseFooter()));
 			// As Unity IAP's button would: the purchase starts, then the store answers unpaid.

@@ -1,5 +1,6 @@
 // The two tool scenes, built with the fewest objects that their scripts reach. IconScene: a camera
-// and IconControl, which writes icon_base.png beside the data folder after 1 s. AnimScene: RandomAnim's
+// and IconControl, which writes icon_base.png beside the data folder after 1 s, of the Player that
+// IconPlayerControl poses in Idle. AnimScene: RandomAnim's
 // six on-screen buttons (clicked with press X Y, then release) over two animators, Anim and Anim2;
 // Head's EyeRotationScript turns Eye; Follower's SyncControl keeps it on Target plus its offset.
 using UnityEngine;
@@ -13,6 +14,9 @@ namespace Example
 			var camera = Make.Obj("Icon Camera", null, "MainCamera");
 			camera.transform.position = new Vector3(0, 0, -10);
 			Make.Add<IconControl>(Make.Obj("Icon"), "_targetCamera", Make.Add<Camera>(camera), "_material", new Material("Icon"));
+			var player = Make.Obj("Player");
+			player.AddComponent<Animator>();
+			player.AddComponent<IconPlayerControl>();
 		}
 
 		public static void BuildAnim(string sceneName)

@@ -252,7 +252,14 @@ namespace Tests
 			Assert.True(Logged("[Application] OpenURL https://www.studio.example/"));
 
 			StartOnStageList(RuntimePlatform.IPhonePlayer);
-			Run("tap Info", "wait 0.4", "tap Developer", "tap Company");
+			Run("tap Info", "wait 0.4");
+			foreach (var link in new[] { "Developer", "Company" }) {
+				int taps = Host.Log.Count;
+				Run("tap " + link);
+				// One tap sound and one haptic for each tap.
+				Assert.Single(Host.Log.Skip(taps), l => l.Contains("se_tap"));
+				Assert.Single(Host.Log.Skip(taps), l => l.Contains("[Haptics]"));
+			}
 			Assert.True(Logged("[Application] OpenURL itms-apps://itunes.com/apps/exampledeveloper"));
 			Assert.False(Logged("market://"));
 			Assert.True(Logged("[Application] OpenURL https://www.studio.example/"));

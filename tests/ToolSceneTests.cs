@@ -1,4 +1,4 @@
-// Jobs 24 and 25: IconScene writes its icon; AnimScene's six buttons, its eye and its follower.
+// Jobs 24 and 25: IconScene poses its player and writes its icon; AnimScene's six buttons, its eye and its follower.
 using System;
 using System.IO;
 using System.Linq;
@@ -25,6 +25,8 @@ namespace Tests
 			Assert.Equal("IHDR", System.Text.Encoding.ASCII.GetString(png, 12, 4));
 			Assert.Equal(750, Int(16));
 			Assert.Equal(1334, Int(20));
+			// The player in the picture stands posed in Idle.
+			Assert.Equal("Idle", Find("Player").GetComponent<Animator>().State);
 		}
 
 		[Fact]
