@@ -25,7 +25,7 @@ namespace Example
 			RenderSettings.skybox = new Material("Skybox");
 			Make.Sound();
 			var bg = Make.Add<GameBgControl>(Make.Obj("Bg"));
-			// _maxCount stays small to run fast: at least 7 with bias 1 (see GameStarsControl.CreateStar).
+			// _maxCount stays small to run fast.
 			var stars = Make.Add<GameStarsControl>(Make.Obj("Stars"), "_starPrefab", ModeScene.StarPrefab(), "_maxCount", 21);
 
 			// The stage that turns the maze (it takes the maze in at Start), and the player.

@@ -32,6 +32,8 @@ public class AdmobIntersAdsController : IntersAdsController
 			GoogleMobileAd.ShowInterstitialAd();
             return true;
         }
+        // Nothing is ready (a load failed): ask for the next one, so a later Show finds it.
+        GoogleMobileAd.LoadInterstitialAd();
         Debug.Log("AdmobIntersAdsController: Show");
 		return false;
     }

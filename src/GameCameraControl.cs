@@ -64,7 +64,7 @@ public class GameCameraControl : MonoBehaviour
 				// Yaw from transform.eulerAngles starts in 0..360, but a dragged yaw can be
 				// negative, so a negative value is moved into that range before tweening.
 				if (oldAngles.x < 0f) oldAngles.x += 360f;
-				if (180f < Mathf.Abs(newAngles.x - oldAngles.x)) oldAngles.x += 360f;
+				if (180f < Mathf.Abs(newAngles.x - oldAngles.x)) oldAngles.x += (oldAngles.x < newAngles.x) ? 360f : -360f;
 				// Duration scales with angular distance, 180 degrees per second: a 90-degree gap
 				// takes 0.5 s, and tiny gaps take at least 0.1 s.
 				float t = Mathf.Max(0.1f, (newAngles-oldAngles).magnitude/180f);
@@ -82,7 +82,7 @@ public class GameCameraControl : MonoBehaviour
 				Vector2 oldAngles = _angles;
 				Vector2 newAngles = _goalAngles;
 				if (oldAngles.x < 0f) oldAngles.x += 360f;
-				if (180f < Mathf.Abs(newAngles.x - oldAngles.x)) oldAngles.x += 360f;
+				if (180f < Mathf.Abs(newAngles.x - oldAngles.x)) oldAngles.x += (oldAngles.x < newAngles.x) ? 360f : -360f;
 				// A fixed 8-second swing, whatever the distance.
 				float t = 8f;
 				iTween.Stop(this.gameObject);

@@ -178,8 +178,10 @@ public class GameMazeControl : MazeControl, IGameStatusHandler {
 		if (!IsShowHint()) {
 			return;
 		}
+		// A reveal chain that is still running shows the newly reserved hints too.
+		bool isShowing = _hintCnt < _reservedHintCnt;
 		// ヒント部品がタッチ済ならばShowをスキップする
-		for (int i = _hintCnt; i < _hintCtlList.Count; i++) {
+		for (int i = _reservedHintCnt; i < _hintCtlList.Count; i++) {
 			HintPartControl partCtl = _hintCtlList[i];
 
 			_reservedHintCnt++;
@@ -189,7 +191,9 @@ public class GameMazeControl : MazeControl, IGameStatusHandler {
 			}
 		}
 
-		OnShowHint();
+		if (!isShowing) {
+			OnShowHint();
+		}
 	}
 
 	protected void OnShowHint() {

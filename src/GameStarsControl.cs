@@ -47,10 +47,10 @@ public class GameStarsControl : MonoBehaviour, IGameStatusHandler {
 		// Worked example with 300 stars and bias 1: bottomCount is 300 and unitCount is 42. Star
 		// index 43 is in row 1, giving a tilt of 105 to 114 degrees and a spin of about 8.6
 		// degrees plus 0 to 9. Stars beyond bottomCount get a random tilt of 5 to 174 degrees.
-		// bottomCount must be at least 7, or unitCount is 0 and the division fails.
+		// Under 7 bottom stars, unitCount is kept at 1.
 		bool inBottom = _starList.Count <= bottomCount;
 		int rowCount = 7;
-		int unitCount = bottomCount/rowCount;
+		int unitCount = Mathf.Max(1, bottomCount/rowCount);
 		int lastListIndex = _starList.Count - 1;
 		float yLen = (inBottom)? 95f + (Mathf.Floor(lastListIndex/unitCount) * 10) + Random.Range(0, 10): 5 + Random.Range(0, 170);
 		float xAngle = 360f/unitCount*(lastListIndex%unitCount) + Random.Range(0, 10);

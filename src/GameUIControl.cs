@@ -364,6 +364,9 @@ public class GameUIControl : RootViewControl , IGameStatusHandler{
 			// The interstitial counter is reset only when the ad actually shows, so a failed show
 			// is retried at the next fade-out.
 			Singleton<DataManager>.Instance.Ads.ClearIntersCnt();
+		}else{
+			// Nothing shows, so nothing will close: carry on as a closed ad does.
+			OnIntersAdsClosed();
 		}
 	}
 

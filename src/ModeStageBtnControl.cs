@@ -86,6 +86,8 @@ public class ModeStageBtnControl : MonoBehaviour, IPointerDownHandler, IPointerU
 
 		if (st.IsClearAnim) {
 			Invoke("OnClearOnFadein", anim);
+			// Cleared here so the clear fade-in plays only once.
+			st.IsClearAnim = false;
 		}
 	}
 

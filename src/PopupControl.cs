@@ -97,6 +97,7 @@ public class PopupControl : FadeControl {
 		}
 		else {
 			OnUpdateMove(end);
+			OnCompleteMove();
 		}
 	}
 

@@ -104,12 +104,12 @@ public class StageData : Data
 	}
 
 	/// <summary>
-	/// Assumes StageList is ordered so a stage's position is its id minus 1, which puts the next
-	/// stage at position _stageId. The last stage returns null.
+	/// Assumes StageList is ordered so a stage's position is its id (practice is 0), which puts the
+	/// next stage at position _stageId + 1. The last stage returns null.
 	/// </summary>
 	public StageData GetNext(){
 		List<StageData> stageList = Singleton<DataManager>.Instance.StageList;
-		int idx = _stageId - 1;
+		int idx = _stageId;
 		int nextIdx = idx + 1;
 		if(nextIdx < stageList.Count){
 			return stageList[nextIdx];

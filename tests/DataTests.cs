@@ -73,6 +73,9 @@ namespace Tests
 			Assert.False(dm.GetStageData(2).IsRelease);
 			Assert.Same(dm.GetStageData(0), dm.NewestStageData());
 			Assert.Equal(0f, dm.GetStageData(0).GetCompleteRate());
+			// The stages follow each other in order, practice first; the last has none after it.
+			Assert.Same(dm.GetStageData(1), dm.GetStageData(0).GetNext());
+			Assert.Null(dm.GetStageData(2).GetNext());
 		}
 
 		[Fact]

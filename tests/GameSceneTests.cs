@@ -68,6 +68,16 @@ namespace Tests
 			Assert.Equal("IsIdle", Last("PlayerModel"));
 			Run("wait 2");
 			Assert.Equal(7f, Get<Camera>("MainCamera").orthographicSize, 3);
+
+			// A sky with no bottom band (bias 0) still places each star it adds.
+			var sky = Make.Obj("Sky");
+			sky.SetActive(false);
+			Make.Add<GameStarsControl>(sky, "_starPrefab", ModeScene.StarPrefab(), "_maxCount", 5, "_bottomBiasRate", 0f);
+			sky.SetActive(true);
+			Run("wait 0.2");
+			var stars = sky.GetComponentsInChildren<StarControl>();
+			Assert.Equal(5, stars.Length);
+			Assert.All(stars, s => Assert.True(Vector3.Distance(new Vector3(0, 20, 0), s.transform.position) > 1f));
 		}
 
 		[Fact]
@@ -120,6 +130,31 @@ namespace Tests
 			Run("tap CameraReset", "wait 0.5");
 			Assert.True(Near(f0, camera.forward));
 			Assert.Equal(0f, Alpha("PlayFooter"));
+
+			// A level whose camera looks from yaw 45, turned more than 180 degrees past it: the reset
+			// and the goal's swing both take the short way back.
+			Start();
+			DataManager.Instance.Game.IsPlay = true;
+			Host.LoadScene("GameScene");
+			camera = Find("MainCamera").transform;
+			camera.rotation = Quaternion.Euler(30, 45, 0);
+			Run("wait 1");
+			f0 = camera.forward;
+			string[] turn = { "press2 75 600", "wait 0.1", "press2 675 600", "wait 0.1", "release", "wait 0.1" };
+			Run(turn.Concat(turn).ToArray());
+			Assert.True(camera.eulerAngles.y > 225f);
+			Run("tap CameraReset", "wait 1");
+			Assert.True(Near(f0, camera.forward));
+			Run(turn.Concat(turn).ToArray());
+			Run("enter GoalSensor");
+			float turned = 0f, yaw = camera.eulerAngles.y;
+			for (int i = 0; i < 40; i++) {
+				Run("wait 0.2");
+				turned += Mathf.Abs(Mathf.DeltaAngle(yaw, camera.eulerAngles.y));
+				yaw = camera.eulerAngles.y;
+			}
+			Assert.Equal(45f, yaw, 1);
+			Assert.True(turned < 180f, "turned " + turned);
 		}
 
 		[Fact]
@@ -336,6 +371,20 @@ namespace Tests
 			Run("enter Hint0Sensor", "exit Hint0Sensor", "tap Hint", "wait 0.6");
 			Assert.Equal(2, Get<GameMazeControl>("Maze").ReservedHintCnt);
 			Assert.True(Get<Renderer>("Hint1").enabled && !Get<Button>("Hint").interactable);
+
+			// A level with a third hint: a tap while the reveal goes on reserves the third alone.
+			StartLevel(1, 1);
+			DataManager.Instance.Game.ReleaseUpgrade();
+			var third = Make.Obj("Hint2", Find("Maze").transform);
+			third.SetActive(false);
+			third.AddComponent<Renderer>();
+			Make.Add<HintPartControl>(third, "_idx", 2, "_starPrefab", ModeScene.StarPrefab());
+			third.SetActive(true);
+			Run("wait 0.1", "enter Hint0Sensor", "exit Hint0Sensor", "tap Hint", "wait 0.2", "tap Hint");
+			Assert.Equal(3, Get<GameMazeControl>("Maze").ReservedHintCnt);
+			Run("wait 1.2");
+			Assert.Equal(3, Get<GameMazeControl>("Maze").HintCnt);
+			Assert.True(Get<Renderer>("Hint2").enabled && !Get<Button>("Hint").interactable);
 		}
 
 		[Fact]

@@ -141,6 +141,11 @@ namespace Tests
 			Assert.Equal(1, DataManager.Instance.Game.StageId);
 			Assert.Equal(-1500f, X("UIView"), 3);
 			Assert.Equal("Stage 1", TextOf("StageName"));
+
+			// A stage's pending clear fades in on the next showing of the list, and not again.
+			DataManager.Instance.GetStageData(0).IsClearAnim = true;
+			Run("tap NoBack", "wait 1", "tap Stage1", "wait 0.4", "tap NoBack", "wait 1");
+			Assert.Equal(1, Anim("Stage0Clear").Triggers.Count(t => t == "OnFadein"));
 		}
 
 		[Fact]

@@ -207,6 +207,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job17_Interstitial_AFailedLoadHoldsNoSceneChange_AndTheNextDueChangeShowsANewOne()
+		{
+			Start("ModeScene", RuntimePlatform.Android);
+			GoogleMobileAd.HasFill = false;
+			Run("wait 1", "tap Title", "wait 2");
+			GoogleMobileAd.HasFill = true;
+			PauseRestart(1.5f);
+			PauseRestart(1.5f);
+			PauseRestart(1.5f);
+			// The 4th change finds no interstitial: it asks for a new one and changes all the same.
+			PauseRestart(2f);
+			Assert.Equal(5, Count("[Scene] load GameScene"));
+			Assert.Equal(2, Count("[AdMob] interstitial loading"));
+			Assert.False(Logged("[AdMob] interstitial showing"));
+
+			// Still due, the next change shows the new one and waits for it.
+			PauseRestart(3.5f);
+			Assert.True(Logged("[AdMob] interstitial closed"));
+			Assert.Equal(6, Count("[Scene] load GameScene"));
+			Assert.Equal(0, DataManager.Instance.Ads.IntersCnt);
+		}
+
+		[Fact]
 		public void Job23_Platforms_AdsManagerAndOSManagerPickTheirPartsByPlatform()
 		{
 			var cases = new[] {
