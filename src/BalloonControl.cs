@@ -44,10 +44,10 @@ public class BalloonControl : MonoBehaviour {
 		// space. A world target goes through the viewport into root canvas coordinates centred on
 		// 0, e.g. viewport x 0.75 on an 800-wide root gives 200.
 		Vector3 pos = Vector3.zero;
-		bool flag = false;
+		bool hasTarget = false;
 		if(_targetRectTf != null){
 			pos = _targetRectTf.anchoredPosition3D;
-			flag = true;
+			hasTarget = true;
 		} else if(_targetTf != null){
 			Vector3 rootSize = _rootTf.sizeDelta;
 			
@@ -57,10 +57,10 @@ public class BalloonControl : MonoBehaviour {
 				(pos.y * rootSize.y) - (rootSize.y * 0.5f), 
 				pos.z * rootSize.z);
 			
-			flag = true;
+			hasTarget = true;
 		}
 		
-		if(flag){
+		if(hasTarget){
 			pos.x += _offsetPos.x;
 			pos.y += _offsetPos.y;
 			_tf.anchoredPosition3D = pos;

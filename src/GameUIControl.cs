@@ -348,9 +348,9 @@ public class GameUIControl : RootViewControl , IGameStatusHandler{
 		float toAlpha = isResume ? 1 : 0;
 		// Duration is a quarter of the alpha change, clamped to 0.1–1 s. For example, a full 0→1
 		// change takes 0.25 s, and a change of 0.2 takes 0.1 s.
-		float delay = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
+		float time = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
 		iTween.Stop(_coverUIObj);
-		iTween.ValueTo(_coverUIObj, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",delay, "easeType",iTween.EaseType.easeOutQuad, "onupdatetarget",gameObject, "onupdate","OnUpdateCover"));
+		iTween.ValueTo(_coverUIObj, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",time, "easeType",iTween.EaseType.easeOutQuad, "onupdatetarget",gameObject, "onupdate","OnUpdateCover"));
 	}
 	
 	/// 광고 준비
@@ -515,11 +515,11 @@ public class GameUIControl : RootViewControl , IGameStatusHandler{
 		float fromAlpha = 0;
 		float toAlpha = 1;
 		// Always a full 0→1 change, so this is 0.25 s.
-		float delay = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
+		float time = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
 		if(isAnim){
 			_adsViewGrp.alpha = fromAlpha;
 			iTween.Stop(_adsViewGrp.gameObject);
-			iTween.ValueTo(_adsViewGrp.gameObject, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",delay, "easeType",iTween.EaseType.easeOutQuad, "onupdatetarget",gameObject, "onupdate","OnUpdateAdsView"));
+			iTween.ValueTo(_adsViewGrp.gameObject, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",time, "easeType",iTween.EaseType.easeOutQuad, "onupdatetarget",gameObject, "onupdate","OnUpdateAdsView"));
 		}else{
 			_adsViewGrp.alpha = toAlpha;
 		}
@@ -532,11 +532,11 @@ public class GameUIControl : RootViewControl , IGameStatusHandler{
 		_adsViewGrp.blocksRaycasts = false;
 		float fromAlpha = 1;
 		float toAlpha = 0;
-		float delay = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
+		float time = Mathf.Clamp(Mathf.Abs(toAlpha - fromAlpha) / 4.0f, 0.1f, 1.0f);
 		if(isAnim){
 			_adsViewGrp.alpha = fromAlpha;
 			iTween.Stop(_adsViewGrp.gameObject);
-			iTween.ValueTo(_adsViewGrp.gameObject, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",delay, "easeType","easeOutQuad", "onupdatetarget",gameObject, "onupdate","OnUpdateAdsView"));
+			iTween.ValueTo(_adsViewGrp.gameObject, iTween.Hash("from",fromAlpha, "to",toAlpha, "time",time, "easeType","easeOutQuad", "onupdatetarget",gameObject, "onupdate","OnUpdateAdsView"));
 		}else{
 			_adsViewGrp.alpha = toAlpha;
 		}

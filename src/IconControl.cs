@@ -15,11 +15,11 @@ public class IconControl : MonoBehaviour {
 			// The material shows a quarter of its texture on each axis.
 			_material.mainTextureScale = new Vector2 (0.25f, 0.25f);
 		}
-		int _width = Screen.width;
-		int _height = Screen.height;
+		int width = Screen.width;
+		int height = Screen.height;
 		// The texture is full screen size with a 24-bit depth buffer. The camera draws into it
 		// instead of the screen.
-		RenderTextureRef = new RenderTexture (_width, _height, 24);
+		RenderTextureRef = new RenderTexture (width, height, 24);
 		_targetCamera.targetTexture = RenderTextureRef;
 		// Waits one second so the camera has rendered into the texture before it is read.
 		Invoke ("SavePng", 1.0f);

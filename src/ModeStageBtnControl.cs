@@ -55,7 +55,7 @@ public class ModeStageBtnControl : MonoBehaviour, IPointerDownHandler, IPointerU
 		_scoreTxt.text = str;
 
 		// Pending fade-ins fire 0.5 s plus the caller's delay later, so buttons can be staggered.
-		float anim = 0.5f + delay;
+		float time = 0.5f + delay;
 		// While a release or clear animation is pending, the button first shows the locked or
 		// uncleared state so the fade-in starts from there.
 		bool isRelease = st.IsRelease;
@@ -73,7 +73,7 @@ public class ModeStageBtnControl : MonoBehaviour, IPointerDownHandler, IPointerU
 		}
 
 		if (st.IsReleaseAnim) {
-			Invoke("OnReleaseFadein", anim);
+			Invoke("OnReleaseFadein", time);
 			// Cleared here so the release fade-in plays only once.
 			st.IsReleaseAnim = false;
 		}
@@ -85,7 +85,7 @@ public class ModeStageBtnControl : MonoBehaviour, IPointerDownHandler, IPointerU
 		}
 
 		if (st.IsClearAnim) {
-			Invoke("OnClearOnFadein", anim);
+			Invoke("OnClearOnFadein", time);
 			// Cleared here so the clear fade-in plays only once.
 			st.IsClearAnim = false;
 		}
@@ -109,14 +109,14 @@ public class ModeStageBtnControl : MonoBehaviour, IPointerDownHandler, IPointerU
 	/// </summary>
 	public void RunShake()
 	{
-		float px = _basePos.x;
-		float x = px + 5f;
-		float y = px - 5f;
+		float baseX = _basePos.x;
+		float toX = baseX + 5f;
+		float toX2 = baseX - 5f;
 		iTween.Stop (gameObject);
-		iTween.ValueTo(gameObject, iTween.Hash("from", px, "to", x, "time", 0.05f, "delay", 0, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
-		iTween.ValueTo(gameObject, iTween.Hash("from", x, "to", y, "time", 0.1f, "delay", 0.05f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
-		iTween.ValueTo(gameObject, iTween.Hash("from", y, "to", x, "time", 0.1f, "delay", 0.15f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
-		iTween.ValueTo(gameObject, iTween.Hash("from", x, "to", px, "time", 0.05f, "delay", 0.25f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", baseX, "to", toX, "time", 0.05f, "delay", 0, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", toX, "to", toX2, "time", 0.1f, "delay", 0.05f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", toX2, "to", toX, "time", 0.1f, "delay", 0.15f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", toX, "to", baseX, "time", 0.05f, "delay", 0.25f, "easeType", "easeInOutQuad", "onupdatetarget", gameObject, "onupdate", "OnUpdateMove"));
 	}
 
 	protected void RunRelease()

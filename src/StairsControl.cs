@@ -47,10 +47,10 @@ public class StairsControl : MazePartControl
         // hierarchy.
         _mazeCtl = GetComponentInParent<GameMazeControl>();
         // The first sensor starts hidden. UpdatePart shows it again only for In stairs.
-        var rendererInstance = _sensor1Obj.GetComponent<Renderer>();
-        if (rendererInstance != null)
+        var sensorRenderer = _sensor1Obj.GetComponent<Renderer>();
+        if (sensorRenderer != null)
         {
-            rendererInstance.enabled = false;
+            sensorRenderer.enabled = false;
         }
     }
 

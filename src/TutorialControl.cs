@@ -52,20 +52,20 @@ public class TutorialControl : MonoBehaviour
     /// </summary>
     void Start()
     {
-        var rankDt = Singleton<DataManager>.Instance.Game;
+        var gameDt = Singleton<DataManager>.Instance.Game;
         // Only practice stage 0, numbers 1 to 3, override the serialized type. Other stages keep
         // it.
-        if (rankDt.StageId == 0)
+        if (gameDt.StageId == 0)
         {
-            if (rankDt.NoId == 1)
+            if (gameDt.NoId == 1)
             {
                 Type = TutorialType.SingleTap;
             }
-            else if (rankDt.NoId == 2)
+            else if (gameDt.NoId == 2)
             {
                 Type = TutorialType.Stairs;
             }
-            else if (rankDt.NoId == 3)
+            else if (gameDt.NoId == 3)
             {
                 Type = TutorialType.DoubleTap;
             }
