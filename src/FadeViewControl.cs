@@ -56,7 +56,7 @@ public class FadeViewControl : MonoBehaviour {
 	}
 	#endregion
 
-	#region •ñJ
+	#region 非公開
 	protected void UpdateThreshold(float threshold){
 		_threshold = Mathf.Clamp (threshold, MIN_THRESHOLD, MAX_THRESHOLD);
 		_canvasGrp.alpha = _threshold;

@@ -270,8 +270,6 @@ public class GamePlayerControl : PlayerControl {
 		switch(_status) {
 		
 		case PlayerStatus.Init:
-			Vector3 pos = this.transform.position;
-			this.transform.position = pos;
 			_anim.SetTrigger("IsFall");
 			// Fall animation, then Idle after 0.5 s and again 0.1 s later. Only then does Update
 			// accept input.

@@ -274,8 +274,7 @@ public class GameStageControl : MonoBehaviour, IGameStatusHandler {
 
 	//引数で指定されたサーフェースから方向ベクトルを取得する.
 	public static Vector3 GetVectorBySurface(MazeSurface surface) {
-		Vector3 vector;
-		vector = new Vector3();
+		Vector3 vector = new Vector3();
 		switch (surface) {
 		//上面
 		case MazeSurface.Top:

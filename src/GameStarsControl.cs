@@ -39,7 +39,7 @@ public class GameStarsControl : MonoBehaviour, IGameStatusHandler {
 	}
 
 	protected GameObject CreateStar() {
-		GameObject obj = GameObject.Instantiate(_starPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(_starPrefab);
 		_starList.Add(obj.GetComponent<StarControl>());
 
 		// 下にバイアスをかける

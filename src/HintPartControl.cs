@@ -99,7 +99,7 @@ public class HintPartControl : MazePartControl {
 
 	/// 별생성
 	protected GameObject CreateStar(){
-		GameObject starObj = (GameObject)Instantiate(_starPrefab);
+		GameObject starObj = Instantiate(_starPrefab);
 		_starList.Add(starObj.GetComponent<StarControl>());
 		starObj.transform.parent = transform;
 		starObj.transform.position = transform.position;

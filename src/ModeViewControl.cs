@@ -153,7 +153,7 @@ public class ModeViewControl : RootViewControl
 		_fadeViewCtl.Play();
 
 		// ビルドバージョンの更新
-		_verTxt.text = string.Format("ver{0}", "1.0.1");
+		_verTxt.text = string.Format("ver{0}", Constants.CMM_VERSION);
 
 		// Delayed by 0.5s. PlayBgmGame leaves the game BGM alone if it is already playing, so it
 		// is not restarted.
