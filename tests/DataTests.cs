@@ -1,4 +1,4 @@
-// The rules of the game's data (job 21): what a save keeps across a restart of the program, and
+// The rules of the game's saved data: what a save keeps across a restart of the program, and
 // DataManager.ReleaseStage's release of numbers and stages with StageData's real values.
 using Example;
 using UnityEngine;

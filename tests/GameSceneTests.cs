@@ -1,4 +1,4 @@
-// GameScene's jobs (10 to 22 but 16 and 21) on the desktop through a player's typed lines, then the
+// GameScene's features on the desktop through a player's typed lines, then the
 // rules they rest on: the interstitial and hint counts, the stage's turns, the stairs, the tutorial's order.
 using System.IO;
 using System.Linq;
@@ -41,10 +41,10 @@ namespace Tests
 			Run("wait 1");
 		}
 
-		// ---- one test a job ----
+		// ---- one test a feature ----
 
 		[Fact]
-		public void Job10_LevelStart_CountsFadesInSizesTheCameraDropsThePlayerAndPlays()
+		public void LevelStart_CountsFadesInSizesTheCameraDropsThePlayerAndPlays()
 		{
 			Start();
 			Run("wait 1", "tap Title");
@@ -81,7 +81,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job11_Move_WalksFastOrSlowByTheDistanceStopsOnReleaseAndIgnoresTheEdges()
+		public void Move_WalksFastOrSlowByTheDistanceStopsOnReleaseAndIgnoresTheEdges()
 		{
 			StartPracticeOne();
 			var model = Get<Animator>("PlayerModel");
@@ -112,7 +112,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job12_Camera_TwoFingersTurnItAroundTheSelectedMazeAndResetTurnsItBack()
+		public void Camera_TwoFingersTurnItAroundTheSelectedMazeAndResetTurnsItBack()
 		{
 			StartPracticeOne();
 			var camera = Find("MainCamera").transform;
@@ -158,7 +158,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job13_Stairs_BothSensorsTurnTheCubeToTheNextFaceAndCompleteTheStairsStep()
+		public void Stairs_BothSensorsTurnTheCubeToTheNextFaceAndCompleteTheStairsStep()
 		{
 			StartLevel(0, 2, 0, 1);
 			Run("enter StairsSensor1");
@@ -179,7 +179,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job14_Goal_EndsTheLevelClearsSavesReleasesTheNextAndSendsTheFirstClearOnly()
+		public void Goal_EndsTheLevelClearsSavesReleasesTheNextAndSendsTheFirstClearOnly()
 		{
 			StartPracticeOne();
 			// Only during play: a touch while paused counts for nothing.
@@ -208,7 +208,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job15_Pause_FreezesThePlayerAndTheTutorialBehindTheCoverAndResumeGoesOn()
+		public void Pause_FreezesThePlayerAndTheTutorialBehindTheCoverAndResumeGoesOn()
 		{
 			StartPracticeOne();
 			Run("tap Pause", "wait 0.3");
@@ -226,7 +226,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job17_Interstitial_EveryFourthSceneChangeShowsTheAdsViewAndTheAdThenChanges()
+		public void Interstitial_EveryFourthSceneChangeShowsTheAdsViewAndTheAdThenChanges()
 		{
 			StartPracticeOne();
 			for (int i = 1; i <= 4; i++) {
@@ -244,7 +244,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job18_AfterTheResult_NextRestartAndModeLeadOnAndPracticeEndsOnTheStageList()
+		public void AfterTheResult_NextRestartAndModeLeadOnAndPracticeEndsOnTheStageList()
 		{
 			StartPracticeOne();
 			Run("enter GoalSensor", "wait 1", "tap Next", "wait 0.6");
@@ -267,7 +267,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job19_Tutorial_EachPracticeTeachesItsStepWithABalloonAndOtherLevelsNone()
+		public void Tutorial_EachPracticeTeachesItsStepWithABalloonAndOtherLevelsNone()
 		{
 			StartPracticeOne();
 			Assert.Equal(TutorialType.SingleTap, Tutorial());
@@ -296,7 +296,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job20_Share_TakesAScreenshotAndSharesTheMessageWithTheLevelsName()
+		public void Share_TakesAScreenshotAndSharesTheMessageWithTheLevelsName()
 		{
 			StartPracticeOne();
 			string shot = Path.Combine(Data, "screenshot.png");
@@ -308,7 +308,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job22_Sound_AWholeLevelPlaysItsSoundsAndNothingWhileSoundIsOff()
+		public void Sound_AWholeLevelPlaysItsSoundsAndNothingWhileSoundIsOff()
 		{
 			void PlayALevel()
 			{
@@ -328,7 +328,7 @@ namespace Tests
 			Assert.Empty(Played.Played);
 		}
 
-		// ---- the rules these jobs rest on ----
+		// ---- the rules these features rest on ----
 
 		[Fact]
 		public void IntersCount_ShowsOnTheFourthStaysDueUntilClearedAndNeverAfterAnUpgrade()

@@ -1,4 +1,4 @@
-// ModeScene's jobs (1 to 8) through the built scene and a player's typed lines, then the rules they
+// ModeScene's features through the built scene and a player's typed lines, then the rules they
 // rest on: the receipt check, and coming back from a game onto the level grid or the stage list.
 using System;
 using System.Linq;
@@ -61,10 +61,10 @@ namespace Tests
 			Assert.Equal(x0, X(name), 3);
 		}
 
-		// ---- one test a job ----
+		// ---- one test a feature ----
 
 		[Fact]
-		public void Job1_Title_FadesInWithVersionZoomsTheCameraAndStartsTheBgmAfterHalfASecond()
+		public void Title_FadesInWithVersionZoomsTheCameraAndStartsTheBgmAfterHalfASecond()
 		{
 			Start();
 			var camera = Get<Camera>("Main Camera");
@@ -89,7 +89,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job2_Start_FirstPlayGoesToPracticeOneAndLaterPlaysSlideToTheStageList()
+		public void Start_FirstPlayGoesToPracticeOneAndLaterPlaysSlideToTheStageList()
 		{
 			Start();
 			Run("wait 1.1", "tap Title", "wait 0.3");
@@ -110,7 +110,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job3_StageList_ShowsEachStagesStateOpensAReleasedOneAndShakesALockedOne()
+		public void StageList_ShowsEachStagesStateOpensAReleasedOneAndShakesALockedOne()
 		{
 			StartOnStageList(cleared: new[] { 0, 1, 0, 2, 0, 3 });
 
@@ -149,7 +149,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job4_LevelGrid_ShowsTheStagesLevelsFadesAReleasedOneIntoItsGameAndShakesALockedOne()
+		public void LevelGrid_ShowsTheStagesLevelsFadesAReleasedOneIntoItsGameAndShakesALockedOne()
 		{
 			StartOnStageList(cleared: new[] { 0, 1, 0, 2, 0, 3, 1, 1 });
 			Run("tap Stage0", "wait 0.4");
@@ -187,7 +187,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job5_Sound_TurnsOffAndOnSavedStopsAndRestartsTheBgmAndSwapsTheButtonsLater()
+		public void Sound_TurnsOffAndOnSavedStopsAndRestartsTheBgmAndSwapsTheButtonsLater()
 		{
 			StartOnStageList();
 			Assert.True(BgmPlaying());
@@ -216,7 +216,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job6_Panels_InfoAndPurchaseFootersOpenAndCloseOverTheCover()
+		public void Panels_InfoAndPurchaseFootersOpenAndCloseOverTheCover()
 		{
 			StartOnStageList();
 			var cover = Get<CanvasGroup>("Cover");
@@ -249,7 +249,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job7_Links_OpenTheDesktopUrlsAndTheIosOnesOnIos()
+		public void Links_OpenTheDesktopUrlsAndTheIosOnesOnIos()
 		{
 			StartOnStageList();
 			Run("tap Info", "wait 0.4", "tap Developer", "tap Company");
@@ -271,7 +271,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job8_Upgrade_AnUnpaidPurchaseNamesTheReasonAndRestoreShowsItsMessage()
+		public void Upgrade_AnUnpaidPurchaseNamesTheReasonAndRestoreShowsItsMessage()
 		{
 			StartOnStageList(RuntimePlatform.IPhonePlayer);
 			Run("tap Purchase", "wait 0.4", "tap Upgrade", "wait 1.1");
@@ -285,7 +285,7 @@ namespace Tests
 			Assert.Contains("Your purchases have been restored.", NativePopups.Newest);
 		}
 
-		// ---- the rules these jobs rest on ----
+		// ---- the rules these features rest on ----
 
 		[Fact]
 		public void ReceiptCheck_GrantsTheUpgradeOnlyWhenTheValidatorAccepts()

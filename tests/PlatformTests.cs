@@ -1,4 +1,4 @@
-// The mobile jobs (9 back key, 16 hint, 17 interstitial, 23 platforms, the rate dialog and share)
+// The mobile features (back key, hint, interstitial, platforms, the rate dialog and share)
 // through the built scenes and a player's typed lines, then the rules they rest on: the AdMob and
 // Fyber video states, reached through the controllers that AdsManager.Init started.
 using System;
@@ -53,10 +53,10 @@ namespace Tests
 			return said;
 		}
 
-		// ---- one test a job ----
+		// ---- one test a feature ----
 
 		[Fact]
-		public void Job9_BackKey_OpensTheExitDialogOnBothScenes_NoStaysAndYesQuits()
+		public void BackKey_OpensTheExitDialogOnBothScenes_NoStaysAndYesQuits()
 		{
 			Start("ModeScene", RuntimePlatform.Android);
 			Run("wait 1", "key Escape", "wait 0.1");
@@ -77,7 +77,7 @@ namespace Tests
 		[Theory]
 		[InlineData(RuntimePlatform.Android, "[AdMob] rewarded video started")]
 		[InlineData(RuntimePlatform.IPhonePlayer, "[Fyber] REWARDED_VIDEO started")]
-		public void Job16_Hint_NoDoesNothing_YesPlaysTheVideoRevealsTheNextHintAndResumesWithTheBgm(RuntimePlatform platform, string started)
+		public void Hint_NoDoesNothing_YesPlaysTheVideoRevealsTheNextHintAndResumesWithTheBgm(RuntimePlatform platform, string started)
 		{
 			StartLevel(platform);
 			var parts = Find("Hint0").GetComponentsInChildren<Renderer>();
@@ -111,7 +111,7 @@ namespace Tests
 		[Theory]
 		[InlineData(RuntimePlatform.Android)]
 		[InlineData(RuntimePlatform.IPhonePlayer)]
-		public void Job16_Hint_OneVideoRevealsOneHintAlsoAfterComingBackThroughTheMenus(RuntimePlatform platform)
+		public void Hint_OneVideoRevealsOneHintAlsoAfterComingBackThroughTheMenus(RuntimePlatform platform)
 		{
 			// ModeScene starts the ads again (AdsManager.Init) each time it loads.
 			StartLevel(platform);
@@ -123,7 +123,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job16_Hint_AFailedVideoShowsTheStockMessageAndPlayGoesOn()
+		public void Hint_AFailedVideoShowsTheStockMessageAndPlayGoesOn()
 		{
 			StartLevel(RuntimePlatform.Android);
 			GoogleMobileAd.HasFill = false;
@@ -138,7 +138,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job16_Hint_AVideoThatDoesNotComeWithin15sShowsTheStockMessageAndPlayResumes()
+		public void Hint_AVideoThatDoesNotComeWithin15sShowsTheStockMessageAndPlayResumes()
 		{
 			StartLevel(RuntimePlatform.Android);
 			GoogleMobileAd.LoadSeconds = 30;
@@ -158,7 +158,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job16_Hint_AfterAnUpgradeShowsAtOnceAndGreysWhenNoHintIsLeft()
+		public void Hint_AfterAnUpgradeShowsAtOnceAndGreysWhenNoHintIsLeft()
 		{
 			Start("ModeScene", RuntimePlatform.Android);
 			DataManager.Instance.Game.ReleaseUpgrade();
@@ -176,7 +176,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job17_Interstitial_EveryFourthSceneChangeWaitsForItToClose_NoneAfterARewardedVideo()
+		public void Interstitial_EveryFourthSceneChangeWaitsForItToClose_NoneAfterARewardedVideo()
 		{
 			StartLevel(RuntimePlatform.Android);
 			PauseRestart(1.5f);
@@ -207,7 +207,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job17_Interstitial_AFailedLoadHoldsNoSceneChange_AndTheNextDueChangeShowsANewOne()
+		public void Interstitial_AFailedLoadHoldsNoSceneChange_AndTheNextDueChangeShowsANewOne()
 		{
 			Start("ModeScene", RuntimePlatform.Android);
 			GoogleMobileAd.HasFill = false;
@@ -230,7 +230,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job23_Platforms_AdsManagerAndOSManagerPickTheirPartsByPlatform()
+		public void Platforms_AdsManagerAndOSManagerPickTheirPartsByPlatform()
 		{
 			var cases = new[] {
 				(RuntimePlatform.IPhonePlayer, typeof(AdmobIntersAdsController), typeof(FyberVideoAdsController), typeof(GoogleAnalyticsController), "IosOSManager"),
@@ -277,7 +277,7 @@ namespace Tests
 			Assert.Equal(0, NativePopups.OpenCount);
 		}
 
-		// ---- the rules these jobs rest on ----
+		// ---- the rules these features rest on ----
 
 		[Fact]
 		public void AdmobVideo_AFailedLoadReturnsToInit_AndAShowBeforeTheLoadIsReplayedWhenItArrives()

@@ -1,4 +1,4 @@
-// Jobs 24 and 25: IconScene poses its player and writes its icon; AnimScene's six buttons, its eye and its follower.
+// The tool scenes: IconScene poses its player and writes its icon; AnimScene's six buttons, its eye and its follower.
 using System;
 using System.IO;
 using System.Linq;
